@@ -185,6 +185,7 @@ public class TankHealth : MonoBehaviour
                 tempPos.y += 2f;
                 var obj = PoolManager.Pools["Pool"].Spawn(main.timerCanvas.transform, tempPos, Quaternion.identity);
                 obj.GetComponent<UIWorldTimer>().CallAnimation("+" + main.timeIncrease);
+                GameManager.instance.sceneTimeLimit += main.timeIncrease;
             }
 
             gameObject.SetActive(false);

@@ -408,8 +408,8 @@ public class TankMain : MonoBehaviour
 			{
 				currentState = aiState.Wandering;
 			}
-			// Beyond 20 units the AI closes in. Closer, it targets a point about one unit from the
-			// world origin, away from the enemy direction, not a point relative to the tank.
+			// Beyond 20 units the AI closes in. Closer, it targets a point one unit from the tank,
+			// away from the enemy, so it backs off.
 			if (distanceToNearest > 20f)
 			{
 				agent.SetDestination(nearestEnemy.position);
@@ -418,7 +418,7 @@ public class TankMain : MonoBehaviour
 			{
 				Vector3 dir = nearestEnemy.position - transform.position;
 				dir = dir.normalized * -1;
-				agent.SetDestination(dir);
+				agent.SetDestination(transform.position + dir);
 			}
 		}
 

@@ -118,6 +118,16 @@ public class TankShooting : MonoBehaviour
 			Transform shell = PathologicalGames.PoolManager.Pools["Pool"].Spawn(standardShell.transform, mainFireTransform.position, mainFireTransform.rotation);
 			shell.GetComponent<Rigidbody>().velocity = mainFireForce * mainFireTransform.forward;
 		}
+		if (fireType == mainFireType.Spreadshot)
+		{
+			// A fan of three shells: straight ahead and 15 degrees to each side.
+			for (int angle = -15; angle <= 15; angle += 15)
+			{
+				Quaternion spread = mainFireTransform.rotation * Quaternion.Euler(0, angle, 0);
+				Transform shell = PathologicalGames.PoolManager.Pools["Pool"].Spawn(spreadshotShell.transform, mainFireTransform.position, spread);
+				shell.GetComponent<Rigidbody>().velocity = mainFireForce * (spread * Vector3.forward);
+			}
+		}
 		if (barrelExplosion)
 		{
 			// Spawns from the object pool
