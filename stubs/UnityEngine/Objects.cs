@@ -25,8 +25,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (!obj) return;
-            var go = obj as GameObject;
-            if (go == null) { obj.destroyed = true; (obj as Component)?.gameObject.components.Remove((Component)obj); Engine.components.Remove(obj as Component); return; }
+            var go = (GameObject)obj;
             go.transform.parent?.children.Remove(go.transform);
             foreach (var g in go.Tree().ToList())
             {
@@ -39,8 +38,7 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object obj)
         {
-            var go = obj as GameObject ?? ((Component)obj).gameObject;
-            go.transform.root.gameObject.kept = true;
+            ((GameObject)obj).transform.root.gameObject.kept = true;
         }
 
         public static Object FindObjectOfType(Type type)
@@ -171,7 +169,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } }
         public bool CompareTag(string t) { return gameObject.tag == t; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
@@ -201,7 +198,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get { return _parent; } set { SetParent(value, true); } }
+        public Transform parent { get { return _parent; } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
 
         public void SetParent(Transform p, bool worldPositionStays)
@@ -236,7 +233,6 @@ namespace UnityEngine
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
