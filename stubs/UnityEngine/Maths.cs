@@ -166,7 +166,8 @@ namespace UnityEngine
     {
         static System.Random random = new System.Random();
         public static void InitState(int seed) { random = new System.Random(seed); }
-        public static float Range(float min, float max) { return min + (float)(random.NextDouble() * (max - min)); }
+        // Both ends included.
+        public static float Range(float min, float max) { return min + (max - min) * (random.Next(1 << 24) / (float)((1 << 24) - 1)); }
         public static int Range(int min, int max) { return max > min ? random.Next(min, max) : min; }
 
         public static Vector3 insideUnitSphere
