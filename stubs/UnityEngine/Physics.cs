@@ -110,7 +110,7 @@ namespace UnityEngine
     {
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static IEnumerable<Collider> Active(int mask)
+        static List<Collider> Active(int mask)
         {
             return Engine.components.OfType<Collider>().Where(c => c.gameObject.activeInHierarchy && (mask & 1 << c.gameObject.layer) != 0).ToList();
         }
@@ -139,10 +139,11 @@ namespace UnityEngine
             foreach (var agent in Engine.components.OfType<NavMeshAgent>().ToList()) if (agent.gameObject.activeInHierarchy) agent.Move(dt);
             foreach (var rb in Engine.components.OfType<Rigidbody>().ToList()) if (rb.gameObject.activeInHierarchy) rb.transform.position += rb.velocity * dt;
 
-            var all = Active(-1).ToList();
+            var all = Active(-1);
+            var solids = all.Where(c => !c.isTrigger).ToList();
             var now = new HashSet<(Collider, Collider)>();
             foreach (var trigger in all.Where(c => c.isTrigger))
-                foreach (var solid in all.Where(c => !c.isTrigger))
+                foreach (var solid in solids)
                 {
                     Rigidbody a = trigger.attachedRigidbody, b = solid.attachedRigidbody;
                     if ((a || b) && a != b && Touch(trigger, solid))
