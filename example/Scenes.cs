@@ -15,7 +15,7 @@ static class Scenes
     const int GroundLayer = 8;
     static GameObject gameManager, standardShell, spreadshotShell, bullet, explosion, blast, sparks, burst, popup, reticle;
     static Material tankMaterial, arenaMaterial;
-    static AudioClip explosionSound;
+    static AudioClip explosionSound, shellExplosionSound, cannonSound, machineGunSound, pickupSound, impactSound;
 
     public static void Register()
     {
@@ -33,6 +33,12 @@ static class Scenes
         manager.titleScene = 0;
         manager.totalPlayableScenes = 10;
         gameManager = manager.gameObject;
+        explosionSound = new AudioClip { name = "explosion", length = 1 };
+        shellExplosionSound = new AudioClip { name = "shell explosion" };
+        cannonSound = new AudioClip { name = "cannon" };
+        machineGunSound = new AudioClip { name = "machine gun" };
+        pickupSound = new AudioClip { name = "pickup" };
+        impactSound = new AudioClip { name = "impact" };
 
         explosion = Effect("Explosion", 1);
         blast = Effect("Barrel Blast", 0.3f);
@@ -43,6 +49,7 @@ static class Scenes
         var machineGunBullet = Projectile("Bullet", 0.25f).AddComponent<MachineGunBullet>();
         machineGunBullet.hitMask = -1;
         machineGunBullet.hitParticles = sparks;
+        machineGunBullet.hitSound = new AudioClip { name = "bullet hit" };
         bullet = machineGunBullet.gameObject;
 
         popup = new GameObject("Time Popup");
@@ -54,7 +61,6 @@ static class Scenes
 
         tankMaterial = new Material { name = "Tank" };
         arenaMaterial = new Material { name = "Arena Tank", color = new Color(0.2f, 0.6f, 1) };
-        explosionSound = new AudioClip { name = "explosion", length = 1 };
     }
 
     static GameObject Effect(string name, float duration)
@@ -81,6 +87,7 @@ static class Scenes
         shell.hitMask = -1;
         shell.spreadDamage = 5;
         shell.explosionParticles = explosion;
+        shell.explosionSound = shellExplosionSound;
         return shell.gameObject;
     }
 
@@ -153,6 +160,7 @@ static class Scenes
         cam.AddComponent<Camera>();
         var ui = cam.AddComponent<UIManager>();
         ui.gunOverheatColor = Color.red;
+        ui.impactSound = ui.resultsImpactSound = impactSound;
 
         var hud = Child("HUD", cam);
         hud.AddComponent<Canvas>();
@@ -251,6 +259,8 @@ static class Scenes
         shooting.spreadshotShell = spreadshotShell;
         shooting.tankBullet = bullet.GetComponent<Rigidbody>();
         shooting.barrelExplosion = blast;
+        shooting.mainFireSound = cannonSound;
+        shooting.altFireSound = machineGunSound;
         shooting.altFireDelay = 0.1f;
 
         if (ai && !arena)
@@ -283,6 +293,7 @@ static class Scenes
         pickup.type = type;
         pickup.pickupParticles = burst;
         pickup.pickupParticlesTurret = burst;
+        pickup.pickupSound = pickupSound;
     }
 
     static GameObject Child(string name, GameObject parent, float x = 0, float y = 0, float z = 0)
