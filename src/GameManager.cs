@@ -44,11 +44,10 @@ public class GameManager : MonoBehaviour
 
     void Awake() //ensuring there's only one instance no matter what happens
     {
-        // FindObjectOfType may return this instance or an older copy; any other copy it returns
-        // has its GameObject destroyed.
-        GameManager manager = FindObjectOfType(typeof(GameManager)) as GameManager;
-        if (manager != this)
-            Destroy(manager.gameObject);
+        // Every other copy, such as the one kept from an earlier scene, has its GameObject destroyed.
+        foreach (GameManager manager in FindObjectsOfType<GameManager>())
+            if (manager != this)
+                Destroy(manager.gameObject);
         DontDestroyOnLoad(gameObject);
 
         Application.targetFrameRate = 60;

@@ -58,7 +58,7 @@ public class TankHealth : MonoBehaviour
     {
         //for ai objects, make them keep facing the main camera
         if (main.aiControlled && !GameManager.instance.multiplayerScene)
-            if (currentHealth > 0)
+            if (currentHealth > 0 && healthCanvas)
             {
                 healthCanvas.transform.LookAt(Camera.main.transform);
                 healthBar.valueCurrent = currentHealth;

@@ -137,7 +137,7 @@ public class TankMain : MonoBehaviour
 				{
 					float aimH = Input.GetAxis("HorizontalAim");
 					float aimV = Input.GetAxis("VerticalAim");
-					float lookAngle = Mathf.Atan2(aimV, aimH) * Mathf.Rad2Deg + Camera.main.transform.localEulerAngles.y;
+					float lookAngle = Mathf.Atan2(aimH, aimV) * Mathf.Rad2Deg + Camera.main.transform.localEulerAngles.y;
 					// A 0.1 dead zone keeps the cannon from snapping back toward angle 0 when the
 					// stick is released.
 					if (aimH > .1f || aimH < -.1f || aimV > .1f || aimV < -.1f)
@@ -440,8 +440,9 @@ public class TankMain : MonoBehaviour
 
 		}
 			
-		// A slow wandering AI shoots at a random nearby destructible; otherwise it aims at the
-		// nearest enemy.
+		// A slow wandering AI shoots at a random nearby destructible that still stands; otherwise it
+		// aims at the nearest enemy.
+		nearbyDestructibles.RemoveAll(t => t.GetComponent<Building_Destructible>().destroyed);
 		if (currentState == aiState.Wandering && rb.velocity.magnitude < 3 && nearbyDestructibles.Count != 0)
 		{
 			Vector3 dir = nearbyDestructibles[Random.Range(0, nearbyDestructibles.Count)].position - transform.position;

@@ -106,7 +106,7 @@ public class JobTests : Play
         Do("wait 3");
         HoldEnemies();
         Do("axis HorizontalAim -1", "wait 1");
-        Assert.InRange(main.cannon.forward.z, -1.01f, -0.99f);
+        Assert.InRange(main.cannon.forward.x, -1.01f, -0.99f);
 
         main.useMouse = true;
         Do(Aim(20, -20), "wait 1");
